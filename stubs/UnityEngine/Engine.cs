@@ -119,7 +119,12 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i];
                     Collider b = colliders[j];
-                    if (!Overlap(a, b) || !touching.Add((a, b)) || contacts.Contains((a, b)))
+                    if (!Overlap(a, b))
+                    {
+                        continue;
+                    }
+                    touching.Add((a, b));
+                    if (contacts.Contains((a, b)))
                     {
                         continue;
                     }
