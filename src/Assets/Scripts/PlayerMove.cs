@@ -58,7 +58,7 @@ public class PlayerMove : MonoBehaviour
     private float upKamera = 0.38f;
     private float rotKamera = 90f;
     private float speedToString;
-    private float speedToShowl;
+    private float speedToShow;
     public int point = 0;
     private bool BeginGame = false;
     private bool StartGame = false;
@@ -105,9 +105,9 @@ public class PlayerMove : MonoBehaviour
             WheelsTurn();
             Timer();
         }
-        speedToShowl = (int)speedToString;
+        speedToShow = (int)speedToString;
 
-        fast.text = "Speed: " + speedToShowl.ToString() + " km/h";
+        fast.text = "Speed: " + speedToShow.ToString() + " km/h";
         points.text = "Points: " + point.ToString();
 
         kamera.transform.position = new Vector3(gameObject.transform.position.x - 3f, kamera.transform.position.y, kamera.transform.position.z);
